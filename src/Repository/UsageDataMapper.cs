@@ -1,6 +1,6 @@
 using CYLATRO.Database.Entities.Dbo;
+using CYLATRO.Wawi.UsageData.Domain;
 using Newtonsoft.Json;
-using USAGEDATA = CYLATRO.Wawi.UsageData.Domain.UsageDataBase;
 
 namespace CYLATRO.Wawi.UsageData.Repository
 {
@@ -13,14 +13,14 @@ namespace CYLATRO.Wawi.UsageData.Repository
         /// Statische Methode zum statischen Mappen von UsageData-Objekten
         /// auf Dbo-Objekte.
         /// </summary>
-        public static WartungsDatenEntity Map(USAGEDATA usageData) => new WartungsDatenEntity(usageData.Key.GetHashCode(), 
+        public static WartungsDatenEntity Map(UsageDataBase usageData) => new WartungsDatenEntity(usageData.Key.GetHashCode(), 
             usageData.Catalog, JsonConvert.SerializeObject(usageData.Content), usageData.UsageDay);
 
         /// <summary>
         /// Statische Methode zum statischen Mappen von Dbo-Objekten auf
         /// UsageData-Objekte.
         /// </summary>
-        public static CYLATRO.Wawi.UsageData.Domain.UsageDataBaseInternal Map(WartungsDatenEntity usageData) => new CYLATRO.Wawi.UsageData.Domain.UsageDataBaseInternal(new CYLATRO.Wawi.UsageData.Domain.UsageKey(usageData.Id),
+        public static UsageDataBaseInternal Map(WartungsDatenEntity usageData) => new UsageDataBaseInternal(new UsageKey(usageData.Id),
             usageData.Katalog, usageData.Inhalt, usageData.NutzungsTag);
     }
 }
