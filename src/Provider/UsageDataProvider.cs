@@ -85,7 +85,7 @@ namespace CYLATRO.Wawi.UsageData.Provider
             {
                 // Any other failure maps to SeeOther, so it also fails validation, since only
                 // Created counts as accepted.
-                response.StatusCode = System.Net.HttpStatusCode.SeeOther;
+                response.StatusCode = HttpStatusCode.SeeOther;
             }
             return response;
         }
@@ -125,7 +125,7 @@ namespace CYLATRO.Wawi.UsageData.Provider
 
             // Only 201 Created counts as success; even 200 OK is treated as a failure and nothing
             // gets deleted.
-            if (licenseResponse.StatusCode != System.Net.HttpStatusCode.Created)
+            if (licenseResponse.StatusCode != HttpStatusCode.Created)
             {
                 throw new ServerUsageDataWebException($"Nutzungsdaten-Server meldet:{licenseResponse.StatusCode.ToString()}");
             }
