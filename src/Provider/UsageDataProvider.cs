@@ -116,21 +116,21 @@ namespace CYLATRO.Wawi.UsageData.Provider
         /// <summary>
         /// Diese Methode überprüft den Rückgabewert des Servers auf Gültigkeit zur Fehlerbehandlung.
         /// </summary>
-        private static void ValidateResponse(ResponseUsageData licenseResponse)
+        private static void ValidateResponse(ResponseUsageData response)
         {
-            if (licenseResponse == null)
+            if (response == null)
             {
                 throw new ServerUsageDataNullException("Keine Response vom Nutzungsdaten-Server.");
             }
 
             // Only 201 Created counts as success; even 200 OK is treated as a failure and nothing
             // gets deleted.
-            if (licenseResponse.StatusCode != HttpStatusCode.Created)
+            if (response.StatusCode != HttpStatusCode.Created)
             {
-                throw new ServerUsageDataWebException($"Nutzungsdaten-Server meldet:{licenseResponse.StatusCode.ToString()}");
+                throw new ServerUsageDataWebException($"Nutzungsdaten-Server meldet:{response.StatusCode.ToString()}");
             }
 
-            licenseResponse.IsValid = true;
+            response.IsValid = true;
         }
     }
 }
