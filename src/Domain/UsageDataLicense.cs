@@ -68,9 +68,9 @@ namespace CYLATRO.Wawi.UsageData.Domain
             obj.LicenseId = (int)_license.GetType().GetLicenseApp();
             if (_license.GetType() == typeof(LicenseInfoConnector))
             {
-                var tmp = (LicenseInfoConnector)_license;
-                obj.ShopType = tmp.ShopType;
-                obj.Domain = tmp.Domain;
+                var info = (LicenseInfoConnector)_license;
+                obj.ShopType = info.ShopType;
+                obj.Domain = info.Domain;
             }
             var result = (IDictionary<string, object>)obj;
 
