@@ -75,13 +75,11 @@ namespace CYLATRO.Wawi.UsageData.Domain
             var result = (IDictionary<string, object>)obj;
 
             if (_additionalParams == null) return result;
+            foreach (var param in _additionalParams)
             {
-                foreach (var param in _additionalParams)
-                {
-                    // A parameter key equal to a field name already present, or to one added later
-                    // by CreateContent, throws.
-                    result.Add(param.Key, param.Value);
-                }
+                // A parameter key equal to a field name already present, or to one added later
+                // by CreateContent, throws.
+                result.Add(param.Key, param.Value);
             }
             return result;
         }
