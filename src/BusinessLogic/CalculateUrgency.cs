@@ -12,7 +12,7 @@ namespace CYLATRO.Wawi.UsageData.BusinessLogic
         public bool IsSendNecessary(Probability probability)
         {
             // One draw of four quarters; Full covers all four.
-            return Random.Shared.Next(4) < (int)probability;
+            return Random.Shared.Next((int)Probability.Full) < (int)probability;
         }
     }
 }
